@@ -5,12 +5,13 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using TMPro;
+using Unity.MLAgents;
 using UnityEngine;
 using UnityEngine.UI;
 
 public class Scene
 {
-    public static readonly string[] Names = { "arm", "pipeline", "camera" };
+    public static readonly string[] Names = { "arm", "pipeline", "agents", "camera" };
 
     public readonly Dictionary<string, GameObject> objects = new Dictionary<string, GameObject>();
     public readonly Dictionary<string, Button> buttons = new Dictionary<string, Button>();
@@ -25,6 +26,7 @@ public class Scene
         {
             case "arm": scene.BuildArm(); break;
             case "pipeline": scene.BuildPipeline(); break;
+            case "agents": scene.BuildAgents(); break;
             case "camera": scene.BuildCamera(); break;
             default: return null;
         }
@@ -162,6 +164,25 @@ public class Scene
 
     claw.ClawSegment Finger(string name, Vector3 axis) =>
         new claw.ClawSegment { joint = Add(name, new Vector3(axis.x * 0.5f, 0.5f, 0f), objects["claw"].transform).transform, localAxis = axis };
+
+    void BuildAgents()
+    {
+        Rotater2 rotater = Rotater2(Arm());
+        RobotAgent agent = Add<RobotAgent>("robotAgent");
+        agent.startObject = objects["arm"].transform;
+        agent.targetObject = objects["tip"].transform;
+        agent.rotater = rotater;
+        agent.sphereCreator = SphereCreator();
+        agent.continuousActions = 9;
+        Add<AgentController>("agentController").myAgent = agent;
+        RobotAgent2 agent2 = Add<RobotAgent2>("robotAgent2");
+        agent2.startObject = objects["arm"].transform;
+        agent2.targetObject = objects["tip"].transform;
+        agent2.rotater = rotater;
+        agent2.sphere = Add("sphere", new Vector3(8f, 9f, 10f)).transform;
+        agent2.continuousActions = 9;
+        agent2.gameObject.AddComponent<DecisionRequester>().DecisionPeriod = 5;
+    }
 
     void BuildCamera()
     {
