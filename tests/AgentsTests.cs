@@ -7,13 +7,7 @@ using Xunit;
 
 public class AgentsTests : SceneTest
 {
-    readonly Scene scene;
-
     public AgentsTests() => scene = Scene.Build("agents");
-
-    T Get<T>(string name) => scene.objects[name].GetComponent<T>();
-
-    Vector3 Position(string name) => scene.objects[name].transform.position;
 
     static string Observation(Vector3 v) => FormattableString.Invariant($"observations [{v.x:F2}, {v.y:F2}, {v.z:F2}]");
 

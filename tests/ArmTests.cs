@@ -6,20 +6,16 @@ using Xunit;
 
 public class ArmTests : SceneTest
 {
-    readonly Scene scene;
-
     public ArmTests() => scene = Scene.Build("arm");
-
-    Transform Tip => scene.objects["tip"].transform;
 
     [Fact]
     public void SpacePosesTheArmAndRPutsItBack()
     {
         scene.Run("key Space");
-        Vector3 posed = Tip.position;
+        Vector3 posed = Position("tip");
         scene.Run("key R");
-        Near(scene.objects["arm"].transform.position + new Vector3(0f, 13f, 0f), Tip.position);
-        Assert.True(Vector3.Distance(posed, Tip.position) > 1f);
+        Near(Position("arm") + new Vector3(0f, 13f, 0f), Position("tip"));
+        Assert.True(Vector3.Distance(posed, Position("tip")) > 1f);
     }
 
     [Fact]

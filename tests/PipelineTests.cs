@@ -6,33 +6,27 @@ using Xunit;
 
 public class PipelineTests : SceneTest
 {
-    readonly Scene scene;
-
     public PipelineTests() => scene = Scene.Build("pipeline");
-
-    T Get<T>(string name) => scene.objects[name].GetComponent<T>();
-
-    Vector3 Tip => scene.objects["tip"].transform.position;
 
     [Fact]
     public void Rotater2PosesInstantlyOrAnimatedAndResets()
     {
         Rotater2 rotater = Get<Rotater2>("rotater");
-        Vector3 start = Tip;
+        Vector3 start = Position("tip");
         rotater.ApplyNewRotations(10f, 2f, 1f, 8f, 3f, 0f, 6f, 0f, 4f);
-        Vector3 instant = Tip;
+        Vector3 instant = Position("tip");
         Assert.True(Vector3.Distance(start, instant) > 1f);
         rotater.ResetRotations();
-        Near(start, Tip);
+        Near(start, Position("tip"));
         rotater.animateRotation = true;
         rotater.ApplyNewRotations(10f, 2f, 1f, 8f, 3f, 0f, 6f, 0f, 4f);
         scene.Run("wait 2");
-        Near(instant, Tip, 0.3f);
+        Near(instant, Position("tip"), 0.3f);
         rotater.animateRotation = false;
         rotater.ResetRotationsHigh();
-        Near(new Vector3(2f, 12.637f, 7.757f), Tip);
+        Near(new Vector3(2f, 12.637f, 7.757f), Position("tip"));
         rotater.ResetRotations2();
-        Near(start, Tip);
+        Near(start, Position("tip"));
     }
 
     [Fact]

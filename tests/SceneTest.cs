@@ -11,11 +11,17 @@ public abstract class SceneTest : IDisposable
     readonly TextWriter console = Console.Out;
     readonly StringWriter output = new StringWriter();
 
+    protected Scene scene;
+
     protected SceneTest() => Console.SetOut(output);
 
     protected string Output => output.ToString();
 
     public void Dispose() => Console.SetOut(console);
+
+    protected T Get<T>(string name) => scene.objects[name].GetComponent<T>();
+
+    protected Vector3 Position(string name) => scene.objects[name].transform.position;
 
     protected static void Near(Vector3 expected, Vector3 actual, float tolerance = 0.01f) =>
         Assert.True(Vector3.Distance(expected, actual) < tolerance, $"expected {expected}, got {actual}");

@@ -8,15 +8,9 @@ using Xunit;
 /// <summary>The pipeline scene with the service stand-in listening where the scripts send.</summary>
 public class ServiceTests : SceneTest
 {
-    readonly Scene scene;
-
     static ServiceTests() => Service.Start();
 
     public ServiceTests() => scene = Scene.Build("pipeline");
-
-    T Get<T>(string name) => scene.objects[name].GetComponent<T>();
-
-    Vector3 Position(string name) => scene.objects[name].transform.position;
 
     [Fact]
     public void ExecuteRunsTheServicesCommandsOneDelayApart()
