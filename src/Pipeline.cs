@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -102,7 +103,7 @@ public class Pipeline : MonoBehaviour
             // Positions are sent relative to startObject, so the service sees coordinates in the
             // arm's frame and not in world space.
             Vector3 relativePosition = obj.transform.position - startObject.position;
-            string position = $"('{objectName}', ({relativePosition.x}, {relativePosition.y}, {relativePosition.z}))";
+            string position = System.FormattableString.Invariant($"('{objectName}', ({relativePosition.x}, {relativePosition.y}, {relativePosition.z}))");
             positions.Add(position);
         }
 
@@ -110,8 +111,8 @@ public class Pipeline : MonoBehaviour
         Vector3 relativeRangeMin = sphereCreator.rangeMin - startObject.position;
         Vector3 relativeRangeMax = sphereCreator.rangeMax - startObject.position;
 
-        string rangeMinPosition = $"('extremePositionMinimum', ({relativeRangeMin.x}, {relativeRangeMin.y}, {relativeRangeMin.z}))";
-        string rangeMaxPosition = $"('extremePositionMaximum', ({relativeRangeMax.x}, {relativeRangeMax.y}, {relativeRangeMax.z}))";
+        string rangeMinPosition = System.FormattableString.Invariant($"('extremePositionMinimum', ({relativeRangeMin.x}, {relativeRangeMin.y}, {relativeRangeMin.z}))");
+        string rangeMaxPosition = System.FormattableString.Invariant($"('extremePositionMaximum', ({relativeRangeMax.x}, {relativeRangeMax.y}, {relativeRangeMax.z}))");
 
         // Combine all positions into a single string
         string positionsString = string.Join(", ", positions);
@@ -178,8 +179,8 @@ public class Pipeline : MonoBehaviour
         // Split the parameters into individual components
         string[] components = param.Split(',');
 
-        // The nine values go to Rotater2 in order; the split on ',' means parsing follows the
-        // current culture's decimal separator.
+        // The nine values go to Rotater2 in order; they use '.' as the decimal separator whatever
+        // the current culture.
         if (components.Length != 9)
         {
             Debug.LogError("MoveRobot requires exactly 9 float values.");
@@ -190,7 +191,7 @@ public class Pipeline : MonoBehaviour
         List<float> values = new List<float>();
         foreach (string component in components)
         {
-            if (float.TryParse(component.Trim(), out float value))
+            if (float.TryParse(component.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out float value))
             {
                 values.Add(value);
             }

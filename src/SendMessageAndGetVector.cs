@@ -24,9 +24,9 @@ public class SendMessageAndGetVector : MonoBehaviour
             float z = targetPosition.z;
 
 
-            // Float formatting follows the current culture, so a comma decimal separator would
-            // make the three parts ambiguous.
-            string message = $"{x}, {y}, {z}";
+            // The invariant culture keeps '.' as the decimal separator, so the three parts stay
+            // apart whatever the current culture.
+            string message = System.FormattableString.Invariant($"{x}, {y}, {z}");
             StartCoroutine(SendMessageToAPIAndGetVector(message));
         }
     }
@@ -39,7 +39,7 @@ public class SendMessageAndGetVector : MonoBehaviour
         float z = position.z;
 
         // Create the message for the API
-        string message = $"{x}, {y}, {z}";
+        string message = System.FormattableString.Invariant($"{x}, {y}, {z}");
         // The position is sent exactly as given, without subtracting startObject.
         StartCoroutine(SendMessageToAPIAndGetVector(message));
     }

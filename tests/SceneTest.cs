@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -9,6 +10,7 @@ using Xunit;
 public abstract class SceneTest : IDisposable
 {
     readonly TextWriter console = Console.Out;
+    readonly CultureInfo culture = CultureInfo.CurrentCulture;
     readonly StringWriter output = new StringWriter();
 
     protected Scene scene;
@@ -17,7 +19,11 @@ public abstract class SceneTest : IDisposable
 
     protected string Output => output.ToString();
 
-    public void Dispose() => Console.SetOut(console);
+    public void Dispose()
+    {
+        Console.SetOut(console);
+        CultureInfo.CurrentCulture = culture;
+    }
 
     protected T Get<T>(string name) => scene.objects[name].GetComponent<T>();
 

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Globalization;
 using System.Net;
 using System.Reflection;
 using System.Text;
@@ -15,6 +16,7 @@ public class ServiceTests : SceneTest
     [Fact]
     public void ExecuteRunsTheServicesCommandsOneDelayApart()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a comma as decimal separator
         scene.Run("click spawn");
         GameObject ball = Get<Pipeline>("pipeline").sceneObjects[0];
         float before = Vector3.Distance(Position("tip"), ball.transform.position);
@@ -26,6 +28,10 @@ public class ServiceTests : SceneTest
         Assert.Contains("Invoked method: MoveRobot", Output);
         Assert.DoesNotContain("Invoked method: ActionClaw with parameters: true", Output);
         Assert.True(Vector3.Distance(Position("tip"), ball.transform.position) < before);
+        Vector3 moved = Position("tip");
+        Get<SendMessageAndGetVector>("vector").GetInputsForPosition(ball.transform.position - Position("arm"));
+        scene.Run("wait 0.1");
+        Near(moved, Position("tip")); // the pose that the service's vector for the ball gives
         scene.Run("wait 2");
         Assert.Contains("Invoked method: ActionClaw with parameters: true", Output);
         scene.Run("wait 1");
@@ -39,6 +45,8 @@ public class ServiceTests : SceneTest
     [Fact]
     public void KeySAndGetInputsForPositionTurnTheArmToTheTarget()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // a comma as decimal separator
+        scene.objects["target"].transform.position += new Vector3(0.5f, 0f, 0f);
         Vector3 target = Position("target");
         float before = Vector3.Distance(Position("tip"), target);
         scene.Run("key S");
