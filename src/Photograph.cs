@@ -6,7 +6,7 @@ public class Photograph : MonoBehaviour
    
     public int imageWidth = 640;  // Width of the captured image
     public int imageHeight = 480; // Height of the captured image
-    private string savePath = "C:/Users/jallevex/Desktop/Images/CapturedImage.png"; // Path to save the image
+    private string savePath; // Path to save the image, set under Application.persistentDataPath
     public SphereCreator sphereCreator;
 
     public Camera targetCamera; // The camera used for capturing the image
@@ -18,6 +18,8 @@ public class Photograph : MonoBehaviour
     /// </summary>
     void Start()
     {
+        savePath = Path.Combine(Application.persistentDataPath, "Images", "CapturedImage.png");
+
         // Create a sphere using SphereCreator
         GameObject sphere = sphereCreator.CreateSphere();
         Debug.Log($"Sphere created at position: {sphere.transform.position}");
@@ -40,7 +42,7 @@ public class Photograph : MonoBehaviour
         GameObject sphere = sphereCreator.CreateSphere();
         // Capture the image
         
-        savePath = $"C:/Users/jallevex/Desktop/Images/CapturedImage_{counter}.png"; // Path to save the image
+        savePath = Path.Combine(Application.persistentDataPath, "Images", $"CapturedImage_{counter}.png"); // Path to save the image
         CaptureAndSaveImage();
 
         // Destroy the sphere after capturing the image

@@ -1,6 +1,7 @@
 using System;
 using System.Buffers.Binary;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class CameraTests : SceneTest
@@ -8,7 +9,7 @@ public class CameraTests : SceneTest
     [Fact]
     public void PhotographSavesA640x480PngAtStartAndEachFrame()
     {
-        string folder = "C:/Users/jallevex/Desktop/Images"; // the folder that Photograph's savePath names
+        string folder = Path.Combine(Application.persistentDataPath, "Images");
         if (Directory.Exists(folder)) Directory.Delete(folder, true);
         Scene.Build("camera").Run("wait 0.2");
         foreach (string file in new[] { "CapturedImage.png", "CapturedImage_1.png", "CapturedImage_2.png", "CapturedImage_3.png" })
