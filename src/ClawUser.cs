@@ -39,8 +39,8 @@ public class ClawUser : MonoBehaviour
     }
 
     /// <summary>
-    /// Each call starts new coroutines without stopping earlier ones, so fast clicks leave several
-    /// transitions writing the same field.
+    /// Each call stops the earlier transitions before starting new ones, so fast clicks leave one
+    /// transition writing the field.
     /// </summary>
     public void ExchangeState()
     {
@@ -49,6 +49,7 @@ public class ClawUser : MonoBehaviour
 
         // Determine the target value based on the current state
         float targetValue = toggleState ? value2 : value1;
+        StopAllCoroutines();
 
         // Apply the transition to all target objects
         foreach (var targetObject in targetObjects)
@@ -61,13 +62,15 @@ public class ClawUser : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets an explicit open or closed state without touching toggleState, so the next button press
-    /// may not reverse this call.
+    /// Sets an explicit open or closed state and keeps toggleState in step, so the next button press
+    /// reverses this call.
     /// </summary>
     public void SetClaws(bool state)
     {
+        toggleState = state;
         // Determine the target value based on the current state
         float targetValue = state ? value2 : value1;
+        StopAllCoroutines();
 
         // Apply the transition to all target objects
         foreach (var targetObject in targetObjects)

@@ -32,10 +32,12 @@ namespace UnityEngine
         {
             foreach (var coroutine in coroutines.Where(c => c.frame < Engine.frame && Time.time + 1e-4f >= c.until).ToList())
             {
-                coroutines.Remove(coroutine);
-                StartCoroutine(coroutine.routine);
+                if (coroutines.Remove(coroutine)) StartCoroutine(coroutine.routine);
             }
         }
+
+        /// <summary>A routine that stops is not resumed, even later in the frame that stops it.</summary>
+        public void StopAllCoroutines() => coroutines.Clear();
 
         /// <summary>Calls the method of that name, whatever its access, as the engine does.</summary>
         internal void Call(string methodName)
