@@ -27,9 +27,13 @@ public class Rotater : MonoBehaviour
         {
             if (obj != null)
             {
-                // Null entries are skipped here but ResetRotations indexes by position, so a null
-                // before the end shifts which saved rotation goes to which object.
                 initialRotations.Add(obj.transform.rotation);
+            }
+            else
+            {
+                // A placeholder keeps the saved rotations in step with the list, as ResetRotations
+                // indexes by position.
+                initialRotations.Add(Quaternion.identity);
             }
         }
 
@@ -54,8 +58,9 @@ public class Rotater : MonoBehaviour
 
     public void ApplyNewRotations(float newA, float newB, float newC)
     {
-        // Each call starts from the saved pose, so the rotations replace one another and do not
-        // add up; a running animation is not stopped.
+        // Each call stops a running animation and starts from the saved pose, so the rotations
+        // replace one another and do not add up.
+        StopAllCoroutines();
         ResetRotations();
         if (animateRotation)
         {
@@ -86,14 +91,14 @@ public class Rotater : MonoBehaviour
 
         while (elapsedTime < duration)
         {
+            // Each frame applies rotationToApply scaled by its share of the duration; the last
+            // frame is cut to the time left, so the shares add up to the full angle.
+            float step = Mathf.Min(Time.deltaTime, duration - elapsedTime);
             foreach (var obj in objectsToRotate)
             {
                 if (obj != null)
                 {
-                    // Each frame applies rotationToApply scaled by deltaTime/duration, so the
-                    // total is close to, but not exactly, the full angle when the last frame
-                    // overruns the duration.
-                    obj.transform.Rotate(rotationToApply * (Time.deltaTime / duration));
+                    obj.transform.Rotate(rotationToApply * (step / duration));
                 }
             }
 
@@ -130,6 +135,7 @@ public class Rotater : MonoBehaviour
         // Allow resetting rotations at any time using the R key
         if (Input.GetKeyDown(KeyCode.R))
         {
+            StopAllCoroutines();
             ResetRotations();
         }
 

@@ -44,8 +44,7 @@ public class Rotater2 : MonoBehaviour
     }
 
     /// <summary>
-    /// Null entries are skipped, so list indices can drift from the object list when any entry is
-    /// null.
+    /// Null entries get a placeholder, so list indices stay in step with the object list.
     /// </summary>
     private List<Quaternion> StoreInitialRotations(List<GameObject> objects)
     {
@@ -55,6 +54,10 @@ public class Rotater2 : MonoBehaviour
             if (obj != null)
             {
                 initialRotations.Add(obj.transform.rotation);
+            }
+            else
+            {
+                initialRotations.Add(Quaternion.identity);
             }
         }
         return initialRotations;
@@ -87,7 +90,7 @@ public class Rotater2 : MonoBehaviour
         for (int i = 0; i < objects.Count; i++)
         {
             // The bounds check stops an index error when the stored list is shorter than the
-            // object list, as happens after null entries were skipped.
+            // object list, as happens when objects are added after Start.
             if (objects[i] != null && i < initialRotations.Count)
             {
                 objects[i].transform.rotation = initialRotations[i];
@@ -96,7 +99,8 @@ public class Rotater2 : MonoBehaviour
     }
 
     /// <summary>
-    /// Instant mode resets to the start pose first, so the result does not depend on earlier calls.
+    /// Instant mode stops running animations and resets to the start pose first, so the result does
+    /// not depend on earlier calls.
     /// Animated mode instead stacks the new rotation with an undo of the previous one, running both
     /// together over two seconds.
     /// </summary>
@@ -119,6 +123,7 @@ public class Rotater2 : MonoBehaviour
         }
         else
         {
+            StopAllCoroutines();
             ResetRotations();
             ApplyRotationInstantly(group1Objects, newA1, newB1, newC1);
             ApplyRotationInstantly(group2Objects, newA2, newB2, newC2);
@@ -137,7 +142,7 @@ public class Rotater2 : MonoBehaviour
 
     /// <summary>
     /// Spreads the full rotation over duration using per-frame deltaTime fractions. The last frame
-    /// can overshoot slightly, so the total is only about the target.
+    /// is cut to the time left, so the fractions add up to the full rotation.
     /// </summary>
     System.Collections.IEnumerator AnimateRotation(List<GameObject> objects, float newA, float newB, float newC, float duration)
     {
@@ -156,12 +161,13 @@ public class Rotater2 : MonoBehaviour
 
         while (elapsedTime < duration)
         {
+            float step = Mathf.Min(Time.deltaTime, duration - elapsedTime);
             foreach (var obj in objects)
             {
                 if (obj != null)
                 {
                     // Apply rotation incrementally
-                    obj.transform.Rotate(rotationToApply * (Time.deltaTime / duration));
+                    obj.transform.Rotate(rotationToApply * (step / duration));
                 }
             }
 
