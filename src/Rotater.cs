@@ -74,18 +74,18 @@ public class Rotater : MonoBehaviour
 
     private System.Collections.IEnumerator AnimateRotation(float newA, float newB, float newC, float duration)
     {
-        float angleRadiansX = newA;
-        float angleRadiansY = 0;
+        float aX = newA;
+        float aZ = 0;
         // B and C turn about directions 120 degrees apart in the x-z plane (cos and sin of 120 and
         // 240 degrees); for example, B = 2 gives (-1, 0, 1.732).
-        float angleRadiansZ = -1f / 2f * newB;
-        float angleRadiansZ2 = 0.866f * newB;
-        float angleRadiansZ3 = -1f / 2f * newC;
-        float angleRadiansZ4 = -0.866f * newC;
+        float bX = -1f / 2f * newB;
+        float bZ = 0.866f * newB;
+        float cX = -1f / 2f * newC;
+        float cZ = -0.866f * newC;
 
-        Vector3 rotationToApply = new Vector3(angleRadiansX, 0, angleRadiansY) +
-                                  new Vector3(angleRadiansZ, 0, angleRadiansZ2) +
-                                  new Vector3(angleRadiansZ3, 0, angleRadiansZ4);
+        Vector3 rotationToApply = new Vector3(aX, 0, aZ) +
+                                  new Vector3(bX, 0, bZ) +
+                                  new Vector3(cX, 0, cZ);
 
         float elapsedTime = 0f;
 
@@ -109,16 +109,16 @@ public class Rotater : MonoBehaviour
 
     private void ApplyRotationInstantly(float newA, float newB, float newC)
     {
-        float angleRadiansX = newA;
-        float angleRadiansY = 0;
-        float angleRadiansZ = -1f / 2f * newB;
-        float angleRadiansZ2 = 0.866f * newB;
-        float angleRadiansZ3 = -1f / 2f * newC;
-        float angleRadiansZ4 = -0.866f * newC;
+        float aX = newA;
+        float aZ = 0;
+        float bX = -1f / 2f * newB;
+        float bZ = 0.866f * newB;
+        float cX = -1f / 2f * newC;
+        float cZ = -0.866f * newC;
 
-        Vector3 rotationToApply = new Vector3(angleRadiansX, 0, angleRadiansY) +
-                                  new Vector3(angleRadiansZ, 0, angleRadiansZ2) +
-                                  new Vector3(angleRadiansZ3, 0, angleRadiansZ4);
+        Vector3 rotationToApply = new Vector3(aX, 0, aZ) +
+                                  new Vector3(bX, 0, bZ) +
+                                  new Vector3(cX, 0, cZ);
 
         // Apply the calculated rotation to all objects
         foreach (var obj in objectsToRotate)
