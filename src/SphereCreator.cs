@@ -38,7 +38,7 @@ public class SphereCreator : MonoBehaviour
         return new Vector3(randomX, randomY, randomZ);
     }
 
-    // New function to create a single sphere at a random position
+    // Creates a single sphere at a random position
     public GameObject CreateSphere()
     {
         if (spherePrefab == null)

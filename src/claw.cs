@@ -44,7 +44,7 @@ public class claw : MonoBehaviour
             Quaternion deltaRotation = Quaternion.AngleAxis(deltaAngle, segment.localAxis);
 
             // Apply the delta rotation to preserve chaining
-            segment.joint.localRotation *= deltaRotation; // Use *= instead of =
+            segment.joint.localRotation *= deltaRotation;
         }
     }
 }
