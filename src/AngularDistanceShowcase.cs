@@ -28,7 +28,7 @@ public class AngularDistanceShowcase : MonoBehaviour
         if (timer >= 2f)
         {
             timer = 0f; // Reset the timer
-            AssignRandomRotation();
+            AssignVerticalDownRotation();
         }
 
         
@@ -44,7 +44,7 @@ public class AngularDistanceShowcase : MonoBehaviour
     /// The rotation is always the fixed vertical-down pose, so the ball and arrow do not change
     /// from one call to the next.
     /// </summary>
-    void AssignRandomRotation()
+    void AssignVerticalDownRotation()
     {
        
         // Assign the vertical down rotation to the ball
